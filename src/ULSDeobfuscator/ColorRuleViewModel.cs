@@ -59,6 +59,8 @@ namespace ULSDeobfuscator
         /// </summary>
         public void RefreshUI()
         {
+            // The rule's own fields are shown through Rule, so it is announced too.
+            OnPropertyChanged("Rule");
             OnPropertyChanged("ProcessSummary");
             OnPropertyChanged("AreaSummary");
             OnPropertyChanged("CategorySummary");

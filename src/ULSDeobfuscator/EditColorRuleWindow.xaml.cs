@@ -19,5 +19,8 @@ public partial class EditColorRuleWindow : Window
 
         Binding h = new Binding( "WindowHeight" ) { Mode = BindingMode.TwoWay };
         SetBinding( HeightProperty, h );
+
+        // The rule's colours are read once the window shows, after the caller set the data context.
+        Loaded += ( sender, e ) => ( (EditColorRuleViewModel)DataContext ).LoadCommand.Execute( null );
     }
 }
