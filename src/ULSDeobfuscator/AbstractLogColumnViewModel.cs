@@ -257,6 +257,8 @@ namespace ULSDeobfuscator
 
         private void OnClearItemFilter()
         {
+            // Cleared from the popup, which then closes without restoring its earlier selection
+            DismissItemChoices();
             // Make the items visible and clear the filter
             _filteredOutItems.Clear();
             SetAllChoices(true);

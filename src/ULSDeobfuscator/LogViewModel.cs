@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 
 namespace ULSDeobfuscator
@@ -39,16 +40,48 @@ namespace ULSDeobfuscator
 			}
 		}
 
+		/// <summary>
+		/// Appends the entries of a ULS file: one entry a line, its fields split by tabs and padded
+		/// with spaces. The header and lines with too few fields are skipped; a line whose
+		/// timestamp ends in '*' continues the message of the entry before it.
+		/// </summary>
 		public void AddFileToLog(FileInfo fi)
 		{
-			// Appends the same five sample entries on every call, so repeated calls duplicate
-			// them.
-			_logEntries.Add(new LogEntry() { Day = new DateTime(2010, 01, 01, 12, 33, 00), Message = "Hello world" });
-			_logEntries.Add(new LogEntry() { Day = new DateTime(2010, 01, 02, 02, 44, 00), Message = "What time is it ?" });
-			_logEntries.Add(new LogEntry() { Day = new DateTime(2010, 02, 03, 20, 53, 00), Message = "Another helpful text" });
-			_logEntries.Add(new LogEntry() { Day = new DateTime(2010, 03, 04, 16, 12, 00), Message = "Are you happy now ?" });
-			_logEntries.Add(new LogEntry() { Day = new DateTime(2010, 08, 05, 01, 03, 00), Message = "Where is my cup of coffee" });
-			
+			LogEntry previous = null;
+			// A BOM, if any, gives the encoding
+			using (var reader = new StreamReader(fi.FullName, true))
+			{
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					string[] fields = line.Split('\t');
+					if (line.StartsWith("Timestamp") || fields.Length < 9)
+						continue;
+
+					string timestamp = fields[0].Trim();
+					string message = fields[7].Trim();
+					if (timestamp.EndsWith("*") && previous != null)
+					{
+						// The previous part ends with "..." and this one begins with "..."
+						previous.Message = previous.Message.Substring(0, previous.Message.Length - 3) + message.Substring(3);
+						previous.IsMultiLine = true;
+						continue;
+					}
+
+					previous = new LogEntry
+					{
+						Day = DateTime.ParseExact(timestamp.TrimEnd('*'), "MM/dd/yyyy HH:mm:ss.ff", CultureInfo.InvariantCulture),
+						Process = fields[1].Trim(),
+						Area = fields[3].Trim(),
+						Category = fields[4].Trim(),
+						EventID = fields[5].Trim(),
+						Level = fields[6].Trim(),
+						Message = message,
+						Correlation = fields[8].Trim()
+					};
+					_logEntries.Add(previous);
+				}
+			}
 		}
 	}
 }
