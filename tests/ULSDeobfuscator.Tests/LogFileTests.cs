@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace ULSDeobfuscator.Tests
