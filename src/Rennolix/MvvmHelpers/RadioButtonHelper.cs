@@ -46,7 +46,7 @@ namespace Rennolix.MvvmHelpers
 
             // False is not pushed to the control, because WPF itself unchecks the other buttons of
             // a group when one is checked.
-            if ((bool)e.NewValue)
+            if ((bool?)e.NewValue == true)
             {
                 rb.IsChecked = true;
             }
