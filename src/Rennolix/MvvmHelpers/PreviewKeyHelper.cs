@@ -64,7 +64,7 @@ namespace Rennolix.MvvmHelpers
             ICommand carriageCommand = GetCarriageReturnCommand(fe);
             if (carriageCommand != null)
             {
-                if ((e.Key == Key.Return) || (e.Key == Key.Return))
+                if ((e.Key == Key.Return) || (e.Key == Key.Enter))
                 {
                     // Commands are called with a null parameter. Handled is set only when the
                     // command actually ran, so a command that cannot execute lets the key through.
