@@ -14,7 +14,7 @@ namespace ULSDeobfuscator
 		/// <summary>
 		/// Process choice that stands for every w3wp process, whatever its process ID.
 		/// </summary>
-		private const string AnyW3wp = "Any w3wp";
+		public const string AnyW3wp = "Any w3wp";
 
 		public string Name { get; set; }
 		public List<string> Processes { get; set; } = new List<string>();

@@ -128,7 +128,7 @@ namespace ULSDeobfuscator
             // Scoping the results
             _processesList.Clear();
             _processesList.AddRange(processesList.Select(fc => new FilterChoice { ItemName = fc.ItemName }));
-            _processesList.Add(new FilterChoice { ItemName = "Any w3wp" });
+            _processesList.Add(new FilterChoice { ItemName = ColorRule.AnyW3wp });
         }
 
         public void SetAreasList(IEnumerable<FilterChoice> areasList)
