@@ -301,7 +301,7 @@ namespace ULSDeobfuscator
         /// Start a visibility pass: clear, feed each displayed entry to
         /// UpdateVisibilityComputation, then call UpdateFilterVisibility.
         /// </summary>
-        public void InitVisibiltyComputation()
+        public void InitVisibilityComputation()
         {
             _visibleItems.Clear();
         }

@@ -115,7 +115,7 @@ namespace ULSDeobfuscator
 			DisplayedEntries = entries;
 			foreach (var column in _columns)
 			{
-				column.InitVisibiltyComputation();
+				column.InitVisibilityComputation();
 				foreach (var le in entries)
 				{
 					column.UpdateVisibilityComputation(le);

@@ -105,7 +105,7 @@ namespace ULSDeobfuscator.Tests
 		[Fact]
 		public void OnlyValuesOfDisplayedEntriesStayListedAndThePopupNeedsOne()
 		{
-			_column.InitVisibiltyComputation();
+			_column.InitVisibilityComputation();
 			_column.UpdateVisibilityComputation(_a);
 			_column.UpdateFilterVisibility();
 
@@ -113,7 +113,7 @@ namespace ULSDeobfuscator.Tests
 			Assert.False(_column.FiltersList.Single(fc => fc.ItemName == "b").IsVisible);
 			Assert.True(_column.ShowFilterCommand.CanExecute(null));
 
-			_column.InitVisibiltyComputation();
+			_column.InitVisibilityComputation();
 			_column.UpdateFilterVisibility();
 			Assert.False(_column.ShowFilterCommand.CanExecute(null));
 		}
