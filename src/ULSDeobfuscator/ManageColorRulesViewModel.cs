@@ -48,7 +48,7 @@ namespace ULSDeobfuscator
             CancelCommand = new ExecutableCommand(OnCancel);
             AddCommand = new ExecutableCommand(OnAddRule);
             EditCommand = new ConditionalCommand(OnEditRule, () => _currentRule != null);
-            DeleteCommand = new ConditionalCommand(OnDeleteFilter, () => _currentRule != null);
+            DeleteCommand = new ConditionalCommand(OnDeleteRule, () => _currentRule != null);
             // Moving is allowed only while a neighbour exists on that side, so Move never gets an
             // index out of range.
             MoveRuleUpCommand = new ConditionalCommand(OnMoveUpRule, () => _currentRule != null && CurrentRuleIndex > 0);
@@ -102,7 +102,7 @@ namespace ULSDeobfuscator
             RaiseCloseRequest(false);
         }
 
-        private void OnDeleteFilter()
+        private void OnDeleteRule()
         {
             Rules.Remove(CurrentRule);
         }
